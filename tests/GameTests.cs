@@ -1,0 +1,138 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The stand-in's scene is shared: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class GameTests
+{
+    static readonly Color Red = new Color(1f, 0f, 0f);
+
+    static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+    static void Run(int frames)
+    {
+        for (int i = 0; i < frames; i++) Engine.Frame();
+    }
+
+    // Runs frames until done, at most a given number.
+    static void RunUntil(System.Func<bool> done, int most)
+    {
+        for (int i = 0; !done(); i++)
+        {
+            Assert.True(i < most, "not done in time");
+            Engine.Frame();
+        }
+    }
+
+    // Spawns projectiles of a type as GestionMap does, and lets them start.
+    static Projectile[] Shoot(int type, int count)
+    {
+        Projectile.type = type;
+        Projectile[] shots = Enumerable.Range(0, count).Select(i => Object.Instantiate(Find<Projectile>("Projectile"))).ToArray();
+        Engine.Frame();
+        return shots;
+    }
+
+    [Fact]
+    public void SpeechShowsFourLinesInTurnThenHidesAndBeginsTheMap()
+    {
+        Program.Game();
+        Text dialogue = null;
+        string[] sprites = new string[4], lines = new string[4];
+        for (int quarter = 0; quarter < 4; quarter++)
+        {
+            Run(quarter == 0 ? 60 : 120);
+            dialogue = Find<Text>("Dialogue_Text");
+            sprites[quarter] = Find<SpriteRenderer>("IA").sprite.name;
+            lines[quarter] = dialogue.text;
+            Assert.Equal(1f, dialogue.color.a);
+        }
+        Assert.Equal(new[] { "AI-happy", "AI-embete", "AI-mad", "AI-demon" }, sprites);
+        Assert.Equal(4, lines.Distinct().Count());
+        Run(62);
+        Assert.Equal(0f, dialogue.color.a);
+        Assert.Equal(0f, Find<SpriteRenderer>("Fond_Texte").color.a);
+        Assert.Empty(Find<GestionMap>("background").projectiles);
+        RunUntil(() => Find<GestionMap>("background").projectiles.Count > 0, 101);
+    }
+
+    [Fact]
+    public void MapAlternatesBluesThenSpawnsAndPlaysItsMusic()
+    {
+        Program.Game();
+        SpriteRenderer background = Find<SpriteRenderer>("background");
+        GestionMap map = Find<GestionMap>("background");
+        Color[] ticks = new Color[4];
+        Engine.Frame();
+        for (int tick = 0; tick < 4; tick++)
+        {
+            Run(101);
+            ticks[tick] = background.color;
+        }
+        Assert.Equal(ticks[0], ticks[2]);
+        Assert.Equal(ticks[1], ticks[3]);
+        Assert.NotEqual(ticks[0], ticks[1]);
+        Assert.Empty(map.projectiles);
+        AudioSource music = Find<AudioSource>("background");
+        RunUntil(() => map.projectiles.Count > 0, 200);
+        Assert.True(music.isPlaying);
+        Assert.Equal(Engine.Objects.Count(o => o.name == "Projectile(Clone)"), map.projectiles.Count);
+        RunUntil(() => !music.isPlaying, 500);
+        RunUntil(() => music.isPlaying, 2000);
+    }
+
+    [Fact]
+    public void ScoreCountsSecondsFromTheFirstSpawn()
+    {
+        Program.Game();
+        Run(300);
+        Text score = Find<Text>("Score");
+        Assert.Equal("Time : 0\nLife : 100", score.text);
+        RunUntil(() => Find<GestionMap>("background").projectiles.Count > 0, 400);
+        Assert.Equal("Time : 0\nLife : 100", score.text);
+        Run(60);
+        Assert.Equal("Time : 1\nLife : 100", score.text);
+    }
+
+    [Fact]
+    public void EscapeQuits()
+    {
+        Program.Game();
+        Engine.Frame();
+        Engine.Frame(KeyCode.Escape);
+        Assert.True(Engine.HasQuit);
+    }
+
+    [Fact]
+    public void EachTypeStartsInItsPlaceAndMovesItsWayWhileTheTemplateStaysStill()
+    {
+        Program.Game();
+        Engine.Frame();
+        Transform template = GameObject.Find("Projectile").transform;
+        Vector3 still = template.position;
+        Assert.Equal(0f, template.GetComponent<SpriteRenderer>().color.a);
+        // The player stands at (-6, -2), 6 wide and 12 high; the background is 32 wide and 18 high.
+        // Shots start at x 18 or y 16 and have moved 0.2 left or down in their first frame.
+        Vector3 high = Shoot(0, 1)[0].transform.position;
+        Assert.Equal(17.8f, high.x, 3);
+        Assert.Equal(1.5f, high.y, 3);
+        Transform low = Shoot(1, 1)[0].transform;
+        Assert.Equal(17.8f, low.position.x, 3);
+        Assert.Equal(-7.2f, low.position.y, 3);
+        Projectile[] pair = Shoot(2, 2);
+        Assert.Equal(-3f, pair[0].transform.position.x, 3);
+        Assert.Equal(-8.5f, pair[1].transform.position.x, 3);
+        Assert.All(pair, shot => Assert.Equal(15.8f, shot.transform.position.y, 3));
+        Run(10);
+        Assert.Equal(15.6f, low.position.x, 3);
+        Assert.Equal(13.8f, pair[1].transform.position.y, 3);
+        // The high and low shots hit the idle player; the pair falls either side of it onto the floor.
+        RunUntil(() => !Engine.Objects.Contains(pair[1].gameObject), 200);
+        Assert.DoesNotContain(pair[0].gameObject, Engine.Objects);
+        Assert.Equal(80f, Find<Player>("Player").vie);
+        Assert.Equal(still, template.position);
+    }
+}
