@@ -135,4 +135,75 @@ public class GameTests
         Assert.Equal(80f, Find<Player>("Player").vie);
         Assert.Equal(still, template.position);
     }
+
+    [Theory]
+    [InlineData(0, KeyCode.DownArrow, 100f)]
+    [InlineData(0, null, 90f)]
+    [InlineData(1, KeyCode.UpArrow, 100f)]
+    [InlineData(1, null, 90f)]
+    public void DodgeLetsTheShotPassWhereItHitsAnIdlePlayer(int type, KeyCode? key, float life)
+    {
+        Program.Game();
+        Engine.Frame();
+        Transform shot = Shoot(type, 1)[0].transform;
+        // The shot reaches the player some 100 frames after it starts; the pose lasts 60 or 78.
+        for (int frame = 0; frame < 300; frame++) Engine.Frame(frame == 80 && key.HasValue ? new[] { key.Value } : new KeyCode[0]);
+        Assert.DoesNotContain(shot.gameObject, Engine.Objects);
+        Assert.Equal(life, Find<Player>("Player").vie);
+        // A hit destroys the shot at the player; a dodged shot goes on to the left wall.
+        Assert.Equal(life == 100f, shot.position.x < -15f);
+    }
+
+    [Fact]
+    public void KeyWhileNotIdleIsIgnoredUntilThePoseEnds()
+    {
+        Program.Game();
+        Engine.Frame();
+        Animator pose = Find<Animator>("Player");
+        BoxCollider2D hitbox = Find<BoxCollider2D>("Player");
+        Engine.Frame(KeyCode.UpArrow);
+        Engine.Frame(KeyCode.DownArrow);
+        Run(70);
+        Assert.Equal("debout", pose.state);
+        Assert.Equal(3f, hitbox.offset.y);
+        Run(10);
+        Assert.Equal("idle", pose.state);
+        Assert.Equal(-0.81f, hitbox.offset.y);
+    }
+
+    [Fact]
+    public void HitCostsTenLifeAndPausesSpawnsWhileTheBackgroundIsRed()
+    {
+        Program.Game();
+        Player player = Find<Player>("Player");
+        GestionMap map = Find<GestionMap>("background");
+        SpriteRenderer background = Find<SpriteRenderer>("background");
+        RunUntil(() => player.vie < 100f, 3000);
+        Assert.Equal(90f, player.vie);
+        int spawned = map.projectiles.Count;
+        Engine.Frame();
+        RunUntil(() =>
+        {
+            if (!background.color.Equals(Red)) return true;
+            Assert.Equal(spawned, map.projectiles.Count);
+            return false;
+        }, 1000);
+        Assert.True(map.projectiles.Count > spawned);
+    }
+
+    [Fact]
+    public void GameOverFadesInAndQuitsOnceLifeIsZero()
+    {
+        Program.Game();
+        Player player = Find<Player>("Player");
+        RunUntil(() => player.vie <= 0f, 20000);
+        Assert.Equal(0f, player.vie);
+        int frame = Time.frameCount;
+        RunUntil(() => Engine.HasQuit, 300);
+        Assert.InRange(Time.frameCount - frame, 200, 202);
+        Assert.True(Find<Image>("GameOver").color.a >= 1f);
+        Assert.True(Find<Text>("Text").color.a >= 1f);
+        Assert.Equal("game_over", Find<AudioSource>("GameOver").clip.name);
+        Assert.False(Find<AudioSource>("background").isPlaying);
+    }
 }
