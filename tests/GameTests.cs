@@ -40,12 +40,11 @@ public class GameTests
     public void SpeechShowsFourLinesInTurnThenHidesAndBeginsTheMap()
     {
         Program.Game();
-        Text dialogue = null;
+        Text dialogue = Find<Text>("Dialogue_Text");
         string[] sprites = new string[4], lines = new string[4];
         for (int quarter = 0; quarter < 4; quarter++)
         {
             Run(quarter == 0 ? 60 : 120);
-            dialogue = Find<Text>("Dialogue_Text");
             sprites[quarter] = Find<SpriteRenderer>("IA").sprite.name;
             lines[quarter] = dialogue.text;
             Assert.Equal(1f, dialogue.color.a);
@@ -205,5 +204,42 @@ public class GameTests
         Assert.True(Find<Text>("Text").color.a >= 1f);
         Assert.Equal("game_over", Find<AudioSource>("GameOver").clip.name);
         Assert.False(Find<AudioSource>("background").isPlaying);
+    }
+
+    [Fact]
+    public void FirstPlayerRisesReturnsToItsBaseAndIgnoresKeysAwayFromIt()
+    {
+        Program.FirstPlayer();
+        Engine.Frame();
+        Transform player = GameObject.Find("Player").transform;
+        SpriteRenderer sprite = Find<SpriteRenderer>("Player");
+        Engine.Frame(KeyCode.UpArrow);
+        Assert.Equal(new Color(255f, 0f, 0f), sprite.color);
+        Run(45);
+        Assert.InRange(player.position.y, 1.45f, 1.5f);
+        Run(15);
+        Assert.Equal("idle", Find<Animator>("Player").state);
+        Engine.Frame(KeyCode.DownArrow);
+        Assert.Equal(new Color(0f, 0f, 255f), sprite.color);
+        Assert.InRange(player.position.y, 0.5f, 1.4f);
+        Run(60);
+        Assert.Equal(0f, player.position.y);
+        Engine.Frame(KeyCode.DownArrow);
+        Assert.True(player.position.y < 0f);
+        Engine.Frame(KeyCode.Escape);
+        Assert.True(Engine.HasQuit);
+    }
+
+    [Theory]
+    [InlineData(0, 48f)]
+    [InlineData(1, -52f)]
+    [InlineData(2, 1.5f)]
+    public void SetYMovesAShotFiftyAboveOrBelowThePlayersBase(int pos, float y)
+    {
+        Program.Game();
+        Engine.Frame();
+        Projectile shot = Find<Projectile>("Projectile");
+        shot.setY(pos);
+        Assert.Equal(y, shot.transform.position.y, 3);
     }
 }
