@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not to be had here): the components and assets that the scripts use.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
@@ -24,17 +25,21 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    // Assets come from the Resources folder beside the build.
+    // Assets come from the Resources folder beside the build, each read once.
     public static class Resources
     {
+        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
         public static T Load<T>(string path) where T : Object
         {
             bool audio = typeof(T) == typeof(AudioClip);
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + (audio ? ".wav" : ".png"));
-            if (!File.Exists(file)) return null;
-            Object asset = audio ? new AudioClip(File.ReadAllBytes(file)) : new Sprite();
-            asset.name = Path.GetFileNameWithoutExtension(file);
-            return (T)asset;
+            if (!loaded.ContainsKey(file) && File.Exists(file))
+            {
+                loaded[file] = audio ? new AudioClip(File.ReadAllBytes(file)) : new Sprite();
+                loaded[file].name = Path.GetFileNameWithoutExtension(file);
+            }
+            return loaded.TryGetValue(file, out Object asset) ? (T)asset : null;
         }
     }
 
