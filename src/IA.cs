@@ -60,14 +60,15 @@ public class IA : MonoBehaviour
                 dialogue.text = "Vous devrez donc rester en vie le plus longtemps possible, en prenant en compte les aléas du temps...";
             }
 
-            // Runs the frame the clip ends; from then on every frame hides the text and restarts
-            // the map, since ite keeps rising without replaying.
+            // Runs the frame the clip ends: hides the text and starts the map once, then the speech
+            // is over.
             if(!ad.isPlaying){
                 dialogue.color = new Color(0f,0f,0f,0f);
                 GameObject.Find("Fond_Texte").GetComponent<SpriteRenderer>().color = new Color(0f,0f,0f,0f);
                 // Handing over to GestionMap starts projectile spawning only after the speech
                 // finishes.
                 GameObject.Find("background").GetComponent<GestionMap>().setBegin(true);
+                begin = false;
             }
         }
     }

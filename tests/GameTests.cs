@@ -195,15 +195,19 @@ public class GameTests
     {
         Program.Game();
         Player player = Find<Player>("Player");
+        GestionMap map = Find<GestionMap>("background");
         RunUntil(() => player.vie <= 0f, 20000);
         Assert.Equal(0f, player.vie);
-        int frame = Time.frameCount;
+        int frame = Time.frameCount, spawned = map.projectiles.Count;
         RunUntil(() => Engine.HasQuit, 300);
         Assert.InRange(Time.frameCount - frame, 200, 202);
         Assert.True(Find<Image>("GameOver").color.a >= 1f);
         Assert.True(Find<Text>("Text").color.a >= 1f);
         Assert.Equal("game_over", Find<AudioSource>("GameOver").clip.name);
         Assert.False(Find<AudioSource>("background").isPlaying);
+        // Where the quit is not taken at once, as in the editor, no more shots come.
+        Run(300);
+        Assert.Equal(spawned, map.projectiles.Count);
     }
 
     [Fact]
