@@ -22,6 +22,8 @@ public class PlayerV1 : MonoBehaviour
         anim = this.gameObject.GetComponent<Animator>();
         deplacement = 1.5f;
         pos_base = new Vector2(0f, 0f);
+        pos_base.x = this.gameObject.transform.position.x;
+        pos_base.y = this.gameObject.transform.position.y;
         this.gameObject.GetComponent<Collider2D>();
         idle = true;
         debout = couche = false;

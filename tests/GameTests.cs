@@ -214,22 +214,24 @@ public class GameTests
     public void FirstPlayerRisesReturnsToItsBaseAndIgnoresKeysAwayFromIt()
     {
         Program.FirstPlayer();
-        Engine.Frame();
         Transform player = GameObject.Find("Player").transform;
+        // Placed away from the origin, the player keeps that place as its base.
+        player.position = new Vector3(3f, -2f, 0f);
+        Engine.Frame();
         SpriteRenderer sprite = Find<SpriteRenderer>("Player");
         Engine.Frame(KeyCode.UpArrow);
         Assert.Equal(new Color(255f, 0f, 0f), sprite.color);
         Run(45);
-        Assert.InRange(player.position.y, 1.45f, 1.5f);
+        Assert.InRange(player.position.y, -0.55f, -0.5f);
         Run(15);
         Assert.Equal("idle", Find<Animator>("Player").state);
         Engine.Frame(KeyCode.DownArrow);
         Assert.Equal(new Color(0f, 0f, 255f), sprite.color);
-        Assert.InRange(player.position.y, 0.5f, 1.4f);
+        Assert.InRange(player.position.y, -1.5f, -0.6f);
         Run(60);
-        Assert.Equal(0f, player.position.y);
+        Assert.Equal(new Vector3(3f, -2f, 0f), player.position);
         Engine.Frame(KeyCode.DownArrow);
-        Assert.True(player.position.y < 0f);
+        Assert.True(player.position.y < -2f);
         Engine.Frame(KeyCode.Escape);
         Assert.True(Engine.HasQuit);
     }
