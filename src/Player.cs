@@ -44,7 +44,6 @@ public class Player : MonoBehaviour
 
     void Update()
     {
-        float ecart = Time.deltaTime * 2f;  
         if(Input.GetKeyDown(KeyCode.Escape)){
             Application.Quit();
         }  
