@@ -26,8 +26,8 @@ public class GameOver : MonoBehaviour
             }
             Color color = this.gameObject.GetComponent<Image>().color;
             if(color.a < 1.0f){
-                // Adds 0.005 alpha per frame, so from zero the fade takes 200 frames before the
-                // quit branch runs.
+                // Adds 0.005 alpha per frame, so from zero the fade takes about 200 frames before
+                // the quit branch runs.
                 this.gameObject.GetComponent<Image>().color = new Color(color.r,color.g,color.b,color.a+0.005f);
                 text.color = new Color(text.color.r,text.color.g,text.color.b,text.color.a+0.005f);
             }

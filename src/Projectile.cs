@@ -56,8 +56,8 @@ public class Projectile : MonoBehaviour
             this.transform.position = new Vector3(back.transform.position.x + height_back, pos_y, this.transform.position.z);
         }
 
-        // Numero 0 is the first instance, presumably the scene template cloned by GestionMap; it
-        // stays invisible and never moves or collides.
+        // Numero 0 is the first instance, the scene template cloned by GestionMap; it stays
+        // invisible and never moves or collides.
         if(numero == 0){
             this.gameObject.GetComponent<SpriteRenderer>().color = new Color(this.gameObject.GetComponent<SpriteRenderer>().color.r, this.gameObject.GetComponent<SpriteRenderer>().color.g, this.gameObject.GetComponent<SpriteRenderer>().color.b, 0f);
         }
